@@ -79,36 +79,28 @@ namespace VelriLin
 	/// Each delegate mirrors the matching source method's parameters exactly, so a sink can forward
 	/// its arguments unchanged. ComVisible false keeps the delegates out of the COM type library.
 	/// </summary>
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void __xkeys_ButtonChangeEventHandler ([In]short index, [In]short state);
 
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void __xkeys_JogChangeEventHandler ([In]short delta, [In]short value);
 
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void __xkeys_JoystickChangeEventHandler ([In]short X, [In]short Y, [In]short Z);
 
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void __xkeys_ProgSwitchChangeEventHandler ([In]short state);
 
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void __xkeys_ShuttleChangeEventHandler ([In]short segment);
 
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void __xkeys_SwiperErrorEventHandler ();
 
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void __xkeys_SwiperEventHandler ([In][MarshalAs(UnmanagedType.BStr)]string Data);
 
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void __xkeys_UnplugEventHandler();
 
 	/// <summary>
@@ -141,6 +133,62 @@ namespace VelriLin
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.Struct)]
 		public extern virtual object Restart();
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		public extern virtual void _VtblGap7_482();
+
+		public extern virtual event __xkeys_ButtonChangeEventHandler ButtonChange;
+
+		public extern virtual event __xkeys_ShuttleChangeEventHandler ShuttleChange;
+
+		public extern virtual event __xkeys_JogChangeEventHandler JogChange;
+
+		public extern virtual event __xkeys_JoystickChangeEventHandler JoystickChange;
+
+		public extern virtual event __xkeys_SwiperEventHandler Swiper;
+
+		public extern virtual event __xkeys_SwiperErrorEventHandler SwiperError;
+
+		public extern virtual event __xkeys_ProgSwitchChangeEventHandler ProgSwitchChange;
+
+		public extern virtual event __xkeys_UnplugEventHandler Unplug;
+	}
+
+	/// <summary>
+	/// The events of the source interface __xkeys. ComEventInterface names the provider that the
+	/// runtime creates to connect handlers to the control's connection point.
+	/// </summary>
+	[ComEventInterface(typeof(__xkeys), typeof(__xkeys_EventProvider))]
+	[ComVisible(false)]
+	[TypeLibType((short)16)]
+	public interface __xkeys_Event
+	{
+		event __xkeys_ButtonChangeEventHandler ButtonChange;
+
+		event __xkeys_ShuttleChangeEventHandler ShuttleChange;
+
+		event __xkeys_JogChangeEventHandler JogChange;
+
+		event __xkeys_JoystickChangeEventHandler JoystickChange;
+
+		event __xkeys_SwiperEventHandler Swiper;
+
+		event __xkeys_SwiperErrorEventHandler SwiperError;
+
+		event __xkeys_ProgSwitchChangeEventHandler ProgSwitchChange;
+
+		event __xkeys_UnplugEventHandler Unplug;
+	}
+
+	/// <summary>
+	/// The coclass interface: new xkeys() creates an xkeysClass.
+	/// </summary>
+	[ComImport]
+	[GuidAttribute("A3F4A684-8E12-478B-832F-D037A17914D3")]
+	[CoClass(typeof(xkeysClass))]
+	public interface xkeys : _xkeys, __xkeys_Event
+	{
 	}
 
 	[TypeLibType((short)4304)]

@@ -672,10 +672,41 @@ namespace VelriLin
 
 		//
 		// Summary:
+		//     Unadvises every sink still connected and releases the connection point.
+		~__xkeys_EventProvider()
+		{
+			Cleanup();
+		}
+
+		private void Cleanup()
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint != null)
+				{
+					foreach (__xkeys_SinkHelper sinkHelper in m_aEventSinkHelpers)
+					{
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		//
+		// Summary:
 		//     Disposes and suppresses finalizers.
 		public void Dispose()
 		{
-			Finalize();
+			Cleanup();
 			GC.SuppressFinalize(this);
 		}
 	}
