@@ -47,7 +47,6 @@ namespace VelriLin.Example
 
 			control.Release();
 			Console.WriteLine("Control released, sinks connected: {0}", control.SinkCount);
-			control.Raise(sink => sink.Unplug());
 		}
 	}
 }
