@@ -137,6 +137,11 @@ namespace Tests
 			form.DeviceList.SelectedIndex = 0;
 			Assert.Equal(new[] { "close 2" }, Log());
 			Assert.True(form.Reader.Enabled);
+
+			form.CmdEnumerate.PerformClick();
+			File.Delete(keysPath);
+			Pump(() => !form.Reader.Enabled);
+			Assert.Equal(new[] { "close 2", "cleanup 2" }, Log());
 		}
 
 		[Fact]
@@ -191,6 +196,13 @@ namespace Tests
 			Assert.Equal(new[] { "00 89 89 00 00 00 00 2A 10" }, Log());
 			Pump(() => form.UnitID.Text == "UNIT ID: 2A");
 			Assert.Equal("UNIT ID: 2A", form.UnitID.Text);
+
+			foreach (string text in new[] { "", "256" })
+			{
+				form.Text1.Text = text;
+				form.Command6.PerformClick();
+			}
+			Assert.Single(Log());
 		}
 
 		[Fact]

@@ -46,6 +46,7 @@ namespace Tests
 		{
 			xkeys keys = control;
 			__xkeys_ButtonChangeEventHandler removed = (index, state) => received.Add("removed");
+			keys.Unplug -= () => received.Add("never added");
 			keys.Unplug += () => received.Add("Unplug");
 			keys.ButtonChange += (index, state) => received.Add("kept");
 			keys.ButtonChange += removed;

@@ -110,7 +110,7 @@ namespace VelriLin
 				{
 					// The count is taken before any removal. The loop removes at most one sink per
 					// call: the first one whose delegate equals the value.
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -188,7 +188,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -261,7 +261,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -334,7 +334,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -407,7 +407,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -480,7 +480,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -553,7 +553,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{
@@ -626,7 +626,7 @@ namespace VelriLin
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 < count)
 					{

@@ -1355,6 +1355,15 @@ namespace VBJSDemo
 
 		private void Command6_Click(object eventSender, EventArgs eventArgs)
 		{
+			byte newUnitID;
+			try
+			{
+				newUnitID = Conversions.ToByte(this.Text1.Text);
+			}
+			catch (Exception)
+			{
+				return;
+			}
 			this.trackback = 0;
 			byte[] array = new byte[]
 			{
@@ -1365,7 +1374,7 @@ namespace VBJSDemo
 				0,
 				0,
 				0,
-				Conversions.ToByte(this.Text1.Text),
+				newUnitID,
 				16
 			};
 			Module1.WriteData(this.deviceID, ref array[0]);
@@ -1408,6 +1417,10 @@ namespace VBJSDemo
 			{
 				this.Reader.Enabled = false;
 				Module1.CloseInterface(this.deviceID);
+			}
+			if (this.DeviceList.SelectedIndex == -1)
+			{
+				return;
 			}
 			checked
 			{
@@ -1579,7 +1592,7 @@ namespace VBJSDemo
 
 		private void VBJSFrm_Closed(object eventSender, EventArgs eventArgs)
 		{
-			if (Operators.CompareString(Support.GetItemString(this.DeviceList, this.DeviceList.SelectedIndex), "Device Disconnected", false) != 0)
+			if (this.Reader.Enabled && Operators.CompareString(Support.GetItemString(this.DeviceList, this.DeviceList.SelectedIndex), "Device Disconnected", false) != 0)
 			{
 				Module1.CloseInterface(this.deviceID);
 			}
@@ -1600,7 +1613,10 @@ namespace VBJSDemo
 			}
 			this.Reader.Enabled = false;
 			Module1.CleanupInterface(this.deviceID);
-			Support.SetItemString(this.DeviceList, this.DeviceList.SelectedIndex, "Device Disconnected");
+			if (this.DeviceList.SelectedIndex != -1)
+			{
+				Support.SetItemString(this.DeviceList, this.DeviceList.SelectedIndex, "Device Disconnected");
+			}
 			this.CmdEnumerate.Focus();
 		}
 	}
