@@ -1,4 +1,3 @@
-using System.Security;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
@@ -33,8 +32,8 @@ namespace VelriLin
 	/// values, not the declaration order, decide which method runs.
 	/// </summary>
 	[ComImport]
-	[TypeLibType((short)4240)]
-	[InterfaceType((short)2)]
+	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[GuidAttribute("25AADE57-91C7-445C-A45A-497A27297495")]
 	public interface __xkeys
 	{
@@ -107,11 +106,11 @@ namespace VelriLin
 	/// ComSourceInterfaces marks __xkeys as the outgoing interface. That is what lets the runtime
 	/// hook managed event handlers to the device's connection point.
 	/// </summary>
-	[ClassInterface((short)0)]
+	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces(typeof(__xkeys))]
 	[ComImport]
 	[GuidAttribute("CDB0A18C-1657-433C-92FF-8D42BAD8D6FF")]
-	[TypeLibType((short)32)]
+	[TypeLibType(TypeLibTypeFlags.FControl)]
 	public class xkeysClass : _xkeys, xkeys, __xkeys_Event
 	{
 		/// <summary>
@@ -161,7 +160,7 @@ namespace VelriLin
 	/// </summary>
 	[ComEventInterface(typeof(__xkeys), typeof(__xkeys_EventProvider))]
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
+	[TypeLibType(TypeLibTypeFlags.FHidden)]
 	public interface __xkeys_Event
 	{
 		event __xkeys_ButtonChangeEventHandler ButtonChange;
@@ -191,7 +190,7 @@ namespace VelriLin
 	{
 	}
 
-	[TypeLibType((short)4304)]
+	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
 	[ComImport]
 	[GuidAttribute("A3F4A684-8E12-478B-832F-D037A17914D3")]
 	public interface _xkeys

@@ -1,5 +1,4 @@
 using System;
-using System.Security;
 using System.Runtime.InteropServices;
 using System.Collections;
 using System.Threading;
@@ -20,7 +19,7 @@ namespace VelriLin
 		/// Holds one sink per registered handler. It is null before the first add and after the
 		/// last handler is removed.
 		/// </summary>
-		private ArrayList /* System.Collections.ArrayList*/ m_aEventSinkHelpers;
+		private ArrayList m_aEventSinkHelpers;
 
 		/// <summary>
 		/// Null means no connection is held. Every add accessor checks it and runs Init to
@@ -34,29 +33,8 @@ namespace VelriLin
 		/// </summary>
 		private void Init()
 		{
-			UCOMIConnectionPoint connectionPoint = null;
-			// The interface ID is built from raw bytes in GUID field order.
-			Guid interfaceId = new Guid(new byte[16]
-			{
-				87,
-				222,
-				170,
-				37,
-				199,
-				145,
-				92,
-				68,
-				164,
-				90,
-				73,
-				122,
-				39,
-				41,
-				116,
-				149
-			});
-			m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
-			m_ConnectionPoint = (UCOMIConnectionPoint)connectionPoint;
+			Guid interfaceId = typeof(__xkeys).GUID;
+			m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out m_ConnectionPoint);
 			// Any previous list is replaced here. Init only runs when the connection point is
 			// null, which happens after the last sink was released.
 			m_aEventSinkHelpers = new ArrayList();
