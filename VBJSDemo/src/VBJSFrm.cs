@@ -1234,10 +1234,10 @@ namespace VBJSDemo
 
 		private void CmdEnumerate_Click(object eventSender, EventArgs eventArgs)
 		{
-			int num = 0;
-			int[] array = new int[101];
+			int count = 0;
+			int[] info = new int[101];
 			this.trackback = 0;
-			int result = Module1.EnumeratePIE(1523, ref array[0], ref num);
+			int result = Module1.EnumeratePIE(1523, ref info[0], ref count);
 			this.DeviceList.Items.Clear();
 			if (result != 0)
 			{
@@ -1245,14 +1245,14 @@ namespace VBJSDemo
 			}
 			checked
 			{
-				for (int i = 0; i <= num - 1; i++)
+				for (int i = 0; i <= count - 1; i++)
 				{
-					int num2 = array[i * 4];
-					int num3 = array[i * 4 + 2];
-					if (num3 == 12 && num2 == 625)
+					int pid = info[i * 4];
+					int usagePage = info[i * 4 + 2];
+					if (usagePage == 12 && pid == 625)
 					{
 						int padLength = 3;
-						this.DeviceList.Items.Add("PID: " + this.PaddedHex(num2, ref padLength) + ", Usg: " + this.PaddedHex(array[i * 4 + 1], ref padLength) + ", UP: " + this.PaddedHex(num3, ref padLength) + " -- splat device # " + Conversion.Str(array[i * 4 + 3]));
+						this.DeviceList.Items.Add("PID: " + this.PaddedHex(pid, ref padLength) + ", Usg: " + this.PaddedHex(info[i * 4 + 1], ref padLength) + ", UP: " + this.PaddedHex(usagePage, ref padLength) + " -- splat device # " + Conversion.Str(info[i * 4 + 3]));
 					}
 				}
 			}
@@ -1262,7 +1262,7 @@ namespace VBJSDemo
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1274,14 +1274,14 @@ namespace VBJSDemo
 				0,
 				0
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command2_Click(object eventSender, EventArgs eventArgs)
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1293,14 +1293,14 @@ namespace VBJSDemo
 				0,
 				64
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command3_Click(object eventSender, EventArgs eventArgs)
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1312,14 +1312,14 @@ namespace VBJSDemo
 				0,
 				128
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command4_Click(object eventSender, EventArgs eventArgs)
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1331,14 +1331,14 @@ namespace VBJSDemo
 				0,
 				192
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command5_Click(object eventSender, EventArgs eventArgs)
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1350,7 +1350,7 @@ namespace VBJSDemo
 				0,
 				32
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command6_Click(object eventSender, EventArgs eventArgs)
@@ -1365,7 +1365,7 @@ namespace VBJSDemo
 				return;
 			}
 			this.trackback = 0;
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				137,
@@ -1377,7 +1377,7 @@ namespace VBJSDemo
 				newUnitID,
 				16
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void Command7_Click(object eventSender, EventArgs eventArgs)
@@ -1396,7 +1396,7 @@ namespace VBJSDemo
 		{
 			this.trackback = 0;
 			this.Command7.Text = "Start Single LED*";
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1408,7 +1408,7 @@ namespace VBJSDemo
 				255,
 				32
 			};
-			Module1.WriteData(this.deviceID, ref array[0]);
+			Module1.WriteData(this.deviceID, ref report[0]);
 		}
 
 		private void DeviceList_SelectedIndexChanged(object eventSender, EventArgs eventArgs)
@@ -1445,29 +1445,26 @@ namespace VBJSDemo
 
 		private void VBJSFrm_Load(object eventSender, EventArgs eventArgs)
 		{
-			object path = Support.GetPath();
-			FileSystem.ChDir(Conversions.ToString(path));
+			FileSystem.ChDir(Support.GetPath());
 		}
 
 		private string PaddedHex(int number, ref int minlen)
 		{
 			checked
 			{
-				string result;
-				string text = Conversion.Hex(number);
-				int num = text.Length;
-				if (num < minlen)
+				string hex = Conversion.Hex(number);
+				int length = hex.Length;
+				if (length < minlen)
 				{
-					text = new string('0', minlen - num) + text;
+					hex = new string('0', minlen - length) + hex;
 				}
-				result = text;
-				return result;
+				return hex;
 			}
 		}
 
 		private void DisplayJSData(ref byte[] Data)
 		{
-			byte[] array = new byte[]
+			byte[] report = new byte[]
 			{
 				0,
 				0,
@@ -1481,14 +1478,14 @@ namespace VBJSDemo
 			};
 			checked
 			{
-				string text = "Buttons: ";
+				string buttons = "Buttons: ";
 				int padLength;
 				for (int i = 1; i <= 9; i++)
 				{
 					padLength = 2;
-					text = text + this.PaddedHex(Data[i], ref padLength) + " ";
+					buttons = buttons + this.PaddedHex(Data[i], ref padLength) + " ";
 				}
-				this.ButtonValues.Text = text;
+				this.ButtonValues.Text = buttons;
 				padLength = 2;
 				this.UnitID.Text = "UNIT ID: " + this.PaddedHex(Data[10], ref padLength);
 				padLength = 2;
@@ -1510,82 +1507,82 @@ namespace VBJSDemo
 				}
 				if (this.trackback == 1)
 				{
-					array[0] = 0;
-					array[1] = 0;
-					array[2] = 0;
-					array[3] = 0;
-					array[4] = 0;
-					short num = 0;
+					report[0] = 0;
+					report[1] = 0;
+					report[2] = 0;
+					report[3] = 0;
+					report[4] = 0;
+					short ledBits = 0;
 					if ((Data[1] & 1) != 0)
 					{
-						num += 1;
+						ledBits += 1;
 					}
 					if ((Data[2] & 1) != 0)
 					{
-						num += 2;
+						ledBits += 2;
 					}
 					if ((Data[3] & 1) != 0)
 					{
-						num += 4;
+						ledBits += 4;
 					}
 					if ((Data[4] & 1) != 0)
 					{
-						num += 8;
+						ledBits += 8;
 					}
 					if ((Data[1] & 2) != 0)
 					{
-						num += 16;
+						ledBits += 16;
 					}
 					if ((Data[2] & 2) != 0)
 					{
-						num += 32;
+						ledBits += 32;
 					}
 					if ((Data[3] & 2) != 0)
 					{
-						num += 64;
+						ledBits += 64;
 					}
 					if ((Data[4] & 2) != 0)
 					{
-						num += 128;
+						ledBits += 128;
 					}
-					array[5] = (byte)num;
-					num = 0;
+					report[5] = (byte)ledBits;
+					ledBits = 0;
 					if ((Data[1] & 4) != 0)
 					{
-						num += 1;
+						ledBits += 1;
 					}
 					if ((Data[2] & 4) != 0)
 					{
-						num += 2;
+						ledBits += 2;
 					}
 					if ((Data[3] & 4) != 0)
 					{
-						num += 4;
+						ledBits += 4;
 					}
 					if ((Data[4] & 4) != 0)
 					{
-						num += 8;
+						ledBits += 8;
 					}
 					if ((Data[1] & 8) != 0)
 					{
-						num += 16;
+						ledBits += 16;
 					}
 					if ((Data[2] & 8) != 0)
 					{
-						num += 32;
+						ledBits += 32;
 					}
 					if ((Data[3] & 8) != 0)
 					{
-						num += 64;
+						ledBits += 64;
 					}
 					if ((Data[4] & 8) != 0)
 					{
-						num += 128;
+						ledBits += 128;
 					}
-					array[6] = (byte)num;
-					array[7] = 0;
-					array[8] = 32;
-					Module1.WriteData(this.deviceID, ref array[0]);
+					report[6] = (byte)ledBits;
+					report[7] = 0;
+					report[8] = 32;
+					Module1.WriteData(this.deviceID, ref report[0]);
 				}
 			}
 		}
@@ -1600,14 +1597,14 @@ namespace VBJSDemo
 
 		private void Reader_Tick(object eventSender, EventArgs eventArgs)
 		{
-			byte[] array = new byte[checked(this.ReadLen - 1 + 1)];
-			int num = Module1.ReadData(this.deviceID, ref array[0]);
-			if (num == 0)
+			byte[] data = new byte[this.ReadLen];
+			int result = Module1.ReadData(this.deviceID, ref data[0]);
+			if (result == 0)
 			{
-				this.DisplayJSData(ref array);
+				this.DisplayJSData(ref data);
 				return;
 			}
-			if (num != 307)
+			if (result != 307)
 			{
 				return;
 			}
